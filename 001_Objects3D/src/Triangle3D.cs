@@ -1,0 +1,150 @@
+using System;
+using System.Drawing;
+
+namespace Objects3D
+{
+	/// <summary>
+	/// Shares its plane setup with Plane, then adds a test that the hit point lies within the three
+	/// edges.
+	/// </summary>
+	public class Triangle3D : Object3D, IStorable
+	{
+		// private
+		private Vertex3D mV1;
+		private Vertex3D mV2;
+		private Vertex3D mV3;
+		private Vector3D mNormal;
+		private float mD;
+		public Vertex3D V1 { get { return mV1; } }
+		public Vertex3D V2 { get { return mV2; } }
+		public Vertex3D V3 { get { return mV3; } }
+		public Vector3D Normal { get { return mNormal; } }
+		public Triangle3D(Vertex3D v1, Vertex3D v2, Vertex3D v3)
+		{
+			mV1 = v1;
+			mV2 = v2;
+			mV3 = v3;
+			mAmb = 0.0f;
+			mDiff = 0.0f;
+			mSpec = 0.0f;
+			mRefl = 0.0f;
+			mTrans = 0.0f;
+			mInterpolate = false;
+			CalcNormal();
+			mNormal.Normalize();
+			mD = CalcD();
+		}
+
+		public void CalcNormal()
+		{
+			mNormal = new Vector3D(0,0,0);
+			Vector3D tVNew = new Vector3D(mV3.X, mV3.Y, mV3.Z);
+			Vector3D tVOld = new Vector3D(mV1.X, mV1.Y, mV1.Z);
+			tVNew.Subtract(mV2.X, mV2.Y, mV2.Z);
+			tVOld.Subtract(mV2.X, mV2.Y, mV2.Z);
+			mNormal = Vector3D.CrossProduct(tVNew, tVOld);
+		}
+
+		private float CalcD()
+		{
+			Vector3D judgeD = mNormal.Clone() as Vector3D;
+			judgeD.Multiply(-1);
+			Vector3D judge = new Vector3D(V2.X ,V2.Y ,V2.Z);
+			return judgeD.DotProduct(judge);
+		}
+
+		public override Vertex3D Intersection(Ray r)
+		{
+			// Back faces, where the ray points the same way as the normal, are rejected.
+			float dotP = r.Direction.DotProduct(mNormal);
+
+			if (dotP >= 0)
+				return null;
+			else
+			{
+				Vector3D eeZ = r.Origin.ToVector();
+				// The origin is clamped to unit length, the same as in Plane.
+				if (eeZ.Length() > 1)
+					eeZ.Normalize();
+
+				float v = -((mNormal.Clone() as Vector3D).DotProduct(eeZ) + mD);
+				float s = dotP;
+				float gaS = v / s;
+				if (gaS<= 0)
+					return null;
+				else
+				{
+					float x = eeZ.X;
+					float y = eeZ.Y;
+					float z = eeZ.Z;
+					float xPrime = r.Direction.X;
+					float yPrime = r.Direction.Y;
+					float zPrime = r.Direction.Z;
+
+					Vertex3D intersection = new Vertex3D(x + xPrime * gaS, y + yPrime * gaS, z + zPrime * gaS);
+					// The edge test uses the unadjusted r.Origin, while the hit point came from
+					// the clamped origin.
+					if (InsideTriangle(intersection, r.Origin))
+						return intersection;
+					else
+						return null;
+				}
+			}
+		}
+
+		/// <summary>
+		/// For each edge, a plane is built through vO and that edge. The hit point must not be on
+		/// the negative side of any of the three. A point exactly on an edge (result 0) counts as
+		/// inside.
+		/// </summary>
+		private bool InsideTriangle(Vertex3D v, Vertex3D vO)
+		{
+			Vector3D tV1, tV2, pN;
+			float test, result;
+			tV1 = new Vector3D(V1.X - vO.X, V1.Y - vO.Y, V1.Z - vO.Z);
+			tV2 = new Vector3D(V2.X - vO.X, V2.Y - vO.Y, V2.Z - vO.Z);
+			// Which side counts as negative depends on the V1, V2, V3 winding, which must match
+			// the ray's viewpoint.
+			pN = tV2.CrossProduct(tV1);
+			pN.Normalize();
+			Vector3D oTv = vO.ToVector();
+			oTv.Multiply(-1);
+			test = oTv.DotProduct(pN);
+			result = v.ToVector().DotProduct(pN) + test;
+			if (result < 0)
+				return false;
+
+			tV1 = new Vector3D(V2.X - vO.X, V2.Y - vO.Y, V2.Z - vO.Z);
+			tV2 = new Vector3D(V3.X - vO.X, V3.Y - vO.Y, V3.Z - vO.Z);
+			pN = tV2.CrossProduct(tV1);
+			pN.Normalize();
+			test = oTv.DotProduct(pN);
+			result = v.ToVector().DotProduct(pN) + test;
+			if (result < 0)
+				return false;
+
+			tV1 = new Vector3D(V3.X - vO.X, V3.Y - vO.Y, V3.Z - vO.Z);
+			tV2 = new Vector3D(V1.X - vO.X, V1.Y - vO.Y, V1.Z - vO.Z);
+			pN = tV2.CrossProduct(tV1);
+			pN.Normalize();
+			test = oTv.DotProduct(pN);
+			result = v.ToVector().DotProduct(pN) + test;
+			if (result < 0)
+				return false;
+
+			return true;
+		}
+
+		public override Vector3D NormalAtPoint(float x, float y, float z)
+		{
+			// A copy is returned, so the caller cannot change the stored normal.
+			return mNormal.Clone() as Vector3D;
+		}
+
+		public override Color GetColorAtPoint(float x, float y, float z)
+		{
+			// Triangles ignore the interpolation and procedural flags.
+			return mColor;
+		}
+	}
+}

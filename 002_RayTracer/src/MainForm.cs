@@ -1,0 +1,11 @@
+using Objects3D;
+using System.Windows.Forms;
+
+
+namespace RayTracer
+{
+    /// <summary>
+    /// Raised with the total row count and the row just rendered.
+    /// </summary>
+    public delegate void ProgressUpdateHandler(object sender, UpdateEventArgs e);
+}
