@@ -76,10 +76,6 @@ namespace Objects3D
 			else
 			{
 				Vector3D eeZ = r.Origin.ToVector();
-				// An origin farther than 1 from the world origin is pulled onto the unit sphere
-				// before solving. The hit point is measured from this adjusted point.
-				if (eeZ.Length() > 1)
-					eeZ.Normalize();
 
 				float v = -((mNormal.Clone() as Vector3D).DotProduct(eeZ) + mD);
 				float s = dotP;

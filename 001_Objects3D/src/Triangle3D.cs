@@ -63,9 +63,6 @@ namespace Objects3D
 			else
 			{
 				Vector3D eeZ = r.Origin.ToVector();
-				// The origin is clamped to unit length, the same as in Plane.
-				if (eeZ.Length() > 1)
-					eeZ.Normalize();
 
 				float v = -((mNormal.Clone() as Vector3D).DotProduct(eeZ) + mD);
 				float s = dotP;
@@ -82,8 +79,6 @@ namespace Objects3D
 					float zPrime = r.Direction.Z;
 
 					Vertex3D intersection = new Vertex3D(x + xPrime * gaS, y + yPrime * gaS, z + zPrime * gaS);
-					// The edge test uses the unadjusted r.Origin, while the hit point came from
-					// the clamped origin.
 					if (InsideTriangle(intersection, r.Origin))
 						return intersection;
 					else
