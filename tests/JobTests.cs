@@ -28,7 +28,6 @@ namespace RayTracer.Tests
 
 		private readonly string mDir = Path.Combine(Path.GetTempPath(), "raytracer-tests");
 		private readonly FrmMain mForm = new FrmMain();
-		private string mShown;
 
 		public JobTests()
 		{
@@ -51,9 +50,9 @@ namespace RayTracer.Tests
 			return mForm.Menu.MenuItems[menu].MenuItems[item];
 		}
 
-		private void Click(MenuItem item, string path = null, string type = null)
+		private string Click(MenuItem item, string path = null, string type = null)
 		{
-			mShown = Ui.Answer(item.PerformClick, path, type);
+			return Ui.Answer(item.PerformClick, path, type);
 		}
 
 		private string Write(string text)
@@ -96,8 +95,8 @@ namespace RayTracer.Tests
 		[Fact]
 		public void OpenStopsAtAMalformedLineAndKeepsWhatWasReadBeforeIt()
 		{
-			Click(Item(0, 0), Write("window\t300\t200\nsphere\t1\t2\nwindow\t100\t100\n"));
-			Assert.Equal("Invalid file format!", mShown);
+			string shown = Click(Item(0, 0), Write("window\t300\t200\nsphere\t1\t2\nwindow\t100\t100\n"));
+			Assert.Equal("Invalid file format!", shown);
 			Assert.Equal(new Size(300, 200), mForm.Controls[0].Size);
 		}
 
