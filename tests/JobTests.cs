@@ -120,6 +120,36 @@ namespace RayTracer.Tests
 		}
 
 		[Fact]
+		public void RunTakesTheNearestHitAndShadowsOnlyByWhatLiesBeforeIt()
+		{
+			// A light on the left; a small green sphere before the red one, though sorted after it,
+			// and a blue one beyond the red one as seen from the light.
+			Click(Item(0, 0), Write("ray\t0\t0\t500\nwindow\t300\t200\nlight\t-400\t0\t-100\t255\t255\t255\n" +
+				"sphere\t0\t0\t-100\t50\t255\t0\t0\t0.3\t0.6\t0\t0\t0\tFalse\tFalse\tFalse\n" +
+				"sphere\t40\t0\t-60\t8\t0\t255\t0\t0.3\t0.6\t0\t0\t0\tFalse\tFalse\tFalse\n" +
+				"sphere\t150\t0\t-90\t50\t0\t0\t255\t0.3\t0.6\t0\t0\t0\tFalse\tFalse\tFalse\n"));
+			Click(Item(1, 0));
+			Bitmap b = Screen();
+			Assert.Equal(Color.FromArgb(0, 61, 0), b.GetPixel(186, 100));
+			Assert.True(b.GetPixel(119, 100).R > 200, b.GetPixel(119, 100).ToString());
+		}
+
+		[Fact]
+		public void RunAsksForARayFirstAndNeedsNoWindowLine()
+		{
+			Assert.Equal("Open a file with a Ray first!", Click(Item(1, 0)));
+			// A red sphere with specular light only, above a mirror floor; the image keeps 592 by 368.
+			Click(Item(0, 0), Write("ray\t0\t100\t500\nlight\t0\t300\t300\t255\t255\t255\n" +
+				"sphere\t0\t0\t-100\t40\t255\t0\t0\t0.3\t0\t1\t0\t0\tFalse\tFalse\tFalse\n" +
+				"plane\t-1000\t-50\t1000\t1000\t-50\t1000\t1000\t-50\t-1000\t-1000\t-50\t-1000\t120\t120\t120\t0.3\t0.5\t0\t1\t0\tFalse\tFalse\tFalse\n"));
+			Click(Item(1, 0));
+			Bitmap b = Screen();
+			Color highlight = b.GetPixel(296, 160), mirrored = b.GetPixel(296, 250);
+			Assert.True(highlight.R > 200, highlight.ToString());
+			Assert.True(mirrored.R > mirrored.G + 20, mirrored.ToString());
+		}
+
+		[Fact]
 		public void FixAntiAliasingSmoothsTheEdges()
 		{
 			OpenAndRun();

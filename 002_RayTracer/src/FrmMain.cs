@@ -58,8 +58,7 @@ namespace RayTracer
 
 			// Until a WindowSize is read, the image matches the designer size of the control, 592
 			// by 368.
-			mImage = new System.Drawing.Bitmap(drawControl.Width, drawControl.Height, 
-				drawControl.CreateGraphics());
+			InitImage();
 
 			dlgProg = new DlgProgress(this);
 		
@@ -228,6 +227,11 @@ namespace RayTracer
 		}
 		private void mnuRun_Click(object sender, System.EventArgs e)
 		{
+			if(mEye == null) 
+			{
+				MessageBox.Show("Open a file with a Ray first!");
+				return;
+			}
 			Cursor = Cursors.WaitCursor;
 			dlgProg.Show();
 			dlgProg.DisplayText = "Tracing Progress ...";
@@ -236,8 +240,7 @@ namespace RayTracer
 				for(int j=0; j<mImage.Width; j++)
 				{
 					// Aims from the eye origin at this pixel's point on the z=0 plane. mX and mY
-					// are indexed [row, column], while SetPixel below takes (column, row). This
-					// needs an opened file that supplied both a Ray and a WindowSize.
+					// are indexed [row, column], while SetPixel below takes (column, row).
 					mEye.Direction = 
 						new Vector3D(mX[i,j] - mEye.Origin.X, 
 						mY[i,j] - mEye.Origin.Y, 
@@ -289,8 +292,7 @@ namespace RayTracer
 						mObjects.Add(o);
 				}
 			
-				// RayTrace and SendShadowFeeler depend on the sort below for which object they see
-				// first.
+				// SendShadowFeeler depends on the sort below for which object it sees first.
 				r.Close();
 
 				// Gives the objects an order.
@@ -536,6 +538,7 @@ namespace RayTracer
 			}
 	
 			// Set the result and draw it.
+			mImage.Dispose();
 			mImage = newImage;
 
 			dlgProg.Visible = false;
@@ -556,8 +559,9 @@ namespace RayTracer
 		{
 			// Both of these operations need to be done.
 			// When the form is being initialized, no ray to trace should occur anyway.
-			mImage = new System.Drawing.Bitmap(
-				drawControl.Width, drawControl.Height, drawControl.CreateGraphics());
+			if(mImage != null) mImage.Dispose();
+			using(Graphics g = drawControl.CreateGraphics())
+				mImage = new System.Drawing.Bitmap(drawControl.Width, drawControl.Height, g);
 			
 			// We want the pixels in pixel coordinates - it makes mapping easier.
 			int rows = drawControl.Height;
@@ -600,19 +604,23 @@ namespace RayTracer
 
 			Object3D hitObj = null;
 			Vertex3D hitPoint = null;
+			float nearest = float.MaxValue;
 
 			foreach(Object3D o in mObjects) 
 			{				
 				if((hitPoint = o.Intersection(r)) != null) 
 				{
-					// Objects are tested in the order set by the sort in mnuOpen_Click, and the
-					// first hit wins (see the break below), so which object is seen depends on
-					// that order, not on hit distance. The object the ray just left is skipped so
-					// a bounced ray starting on its surface does not hit it again at once.
+					// Every object is tested and the hit nearest the ray's origin wins, so a
+					// farther hit is skipped. The object the ray just left is skipped so a bounced
+					// ray starting on its surface does not hit it again at once.
 					if(o == last)	continue;
+					float dist = new Vector3D(hitPoint.X - r.Origin.X, 
+						hitPoint.Y - r.Origin.Y, hitPoint.Z - r.Origin.Z).Length();
+					if(dist >= nearest)	continue;
+					nearest = dist;
 
 					hitObj = o;
-					ret = CalcLighting(hitObj, hitPoint);
+					ret = CalcLighting(hitObj, hitPoint, r.Direction);
 
 					Vector3D refl = null;
 					if(hitObj.Reflection > 0) 
@@ -661,7 +669,6 @@ namespace RayTracer
 							transCol.B > 0)
 							ret = AverageColors(ret, transCol);
 					}				
-					break;
 				}				
 			}
 
@@ -671,7 +678,7 @@ namespace RayTracer
 		/// <summary>
 		///  Calculates the current pixed'd color
 		/// </summary>
-		private System.Drawing.Color CalcLighting(Object3D hitObj, Vertex3D hitPoint) 
+		private System.Drawing.Color CalcLighting(Object3D hitObj, Vertex3D hitPoint, Vector3D eye) 
 		{
 			System.Drawing.Color objCol = hitObj.GetColorAtPoint(hitPoint.X, hitPoint.Y, hitPoint.Z);
 
@@ -698,12 +705,6 @@ namespace RayTracer
 			float shadowedSb = 0;
 			foreach(LightSource l in mLights) 
 			{
-				// The shadow test below runs only when this light changed the diffuse values left
-				// by the previous light. A specular change alone does not trigger it.
-				float oldDr = dr;
-				float oldDg = dg;
-				float oldDb = db;
-
 				float val = 0;
 
 				// For each object this bounces off of vs the distance from the RGB
@@ -719,18 +720,16 @@ namespace RayTracer
 
 				if(hitObj.SpecularCoeff > 0) 
 				{
-					// This uses the eye ray's direction as last set by mnuRun_Click for the
-					// current pixel.
-					val = l.Specular(hitPoint, mEye.Direction, norm, hitObj);
+					// This uses the direction of the ray that reached the hit point.
+					val = l.Specular(hitPoint, eye, norm, hitObj);
 					sr = val * l.Color.R / 255;
 					sg = val * l.Color.G / 255;
 					sb = val * l.Color.B / 255;
 				}
 
-				// Check for a shadow if there is a light source
-				if(oldDr != dr || 
-					oldDg != dg || 
-					oldDb != db) 
+				// Check for a shadow if this light gives any diffuse or specular light
+				if(dr > 0 || dg > 0 || db > 0 || 
+					sr > 0 || sg > 0 || sb > 0) 
 				{
 					// Make a fake "ray"
 					Vector3D fromLight = 
@@ -738,7 +737,7 @@ namespace RayTracer
 						hitPoint.Y - l.Y, hitPoint.Z - l.Z);
 					fromLight.Normalize();
 
-					Object3D shadowedObj = SendShadowFeeler(l, hitObj, fromLight, objCol);
+					Object3D shadowedObj = SendShadowFeeler(l, hitObj, hitPoint, fromLight, objCol);
 
 					if(shadowedObj == null) 
 					{
@@ -773,8 +772,10 @@ namespace RayTracer
 		}
 
 		private Object3D SendShadowFeeler(LightSource l, 
-			Object3D hitObj, Vector3D fromLight, System.Drawing.Color col) 
+			Object3D hitObj, Vertex3D hitPoint, Vector3D fromLight, System.Drawing.Color col) 
 		{
+			float toHit = new Vector3D(hitPoint.X - l.X, hitPoint.Y - l.Y, hitPoint.Z - l.Z).Length();
+
 			// Check every single Object3D to see if they are closer.
 			foreach(Object3D o in mObjects) 
 			{
@@ -790,8 +791,10 @@ namespace RayTracer
 				Ray lightShadow = 
 					new Ray(new Vertex3D(l.X, l.Y, l.Z), fromLight);
 
-				// If we've hit an object, return it.
-				if(o.Intersection(lightShadow) != null) 
+				// If we've hit an object between the light and the hit point, return it.
+				Vertex3D shadowHit = o.Intersection(lightShadow);
+				if(shadowHit != null && new Vector3D(shadowHit.X - l.X, 
+					shadowHit.Y - l.Y, shadowHit.Z - l.Z).Length() < toHit) 
 					return o;
 			}
 
@@ -805,19 +808,19 @@ namespace RayTracer
 		private Vector3D ReflectionRay(Vertex3D hitPoint, Vector3D hitV, 
 			Vector3D normal) 
 		{
-			// The copies keep the caller's normal and direction unchanged. The result is -(unit(d)
-			// - 2n) normalised. For d=(0,0,-1) and n=(0,0,1), that gives (0,0,1), straight back.
+			// The copies keep the caller's normal and direction unchanged. The result is unit(d)
+			// - 2(n·unit(d))n normalised. For d=(0,0,-1) and n=(0,0,1), that gives (0,0,1),
+			// straight back.
 			Vector3D n = normal.Clone() as Vector3D;
 			Vector3D hit = hitV.Clone() as Vector3D;
 			hit.Normalize();
 			float cosTheta = n.DotProduct(hit);
 			cosTheta *= 2;
-			n.Multiply(2);
+			n.Multiply(cosTheta);
 						
 			Vector3D ret = hit;
 			ret.Subtract(n);
 			ret.Normalize();
-			ret.Multiply(-1);
 									
 			return ret;
 		}
