@@ -24,13 +24,13 @@ namespace RayTracer
 		}
 		private DrawControl drawControl;
 		private System.Windows.Forms.MainMenu mainMenu;
-		private System.Windows.Forms.MenuItem menuItem2;
-		private System.Windows.Forms.MenuItem menuItem3;
+		private System.Windows.Forms.MenuItem mnuQuit;
+		private System.Windows.Forms.MenuItem mnuFile;
 		private System.Windows.Forms.MenuItem mnuOpen;
 		private System.Windows.Forms.OpenFileDialog dlgOpen;
 		private System.Windows.Forms.MenuItem mnuSave;
 		private System.Windows.Forms.SaveFileDialog dlgSave;
-		private System.Windows.Forms.MenuItem menuItem1;
+		private System.Windows.Forms.MenuItem mnuOptions;
 		private System.Windows.Forms.MenuItem mnuAliasing;
 		private RayTracer.DlgProgress dlgProg;
 
@@ -92,11 +92,11 @@ namespace RayTracer
 		{
 			this.drawControl = new RayTracer.DrawControl();
 			this.mainMenu = new System.Windows.Forms.MainMenu();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.mnuFile = new System.Windows.Forms.MenuItem();
 			this.mnuOpen = new System.Windows.Forms.MenuItem();
 			this.mnuSave = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
-			this.menuItem1 = new System.Windows.Forms.MenuItem();
+			this.mnuQuit = new System.Windows.Forms.MenuItem();
+			this.mnuOptions = new System.Windows.Forms.MenuItem();
 			this.mnuRun = new System.Windows.Forms.MenuItem();
 			this.mnuAliasing = new System.Windows.Forms.MenuItem();
 			this.dlgOpen = new System.Windows.Forms.OpenFileDialog();
@@ -115,17 +115,17 @@ namespace RayTracer
 			// mainMenu
 			// 
 			this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					 this.menuItem3,
-              																		 this.menuItem1});
+																					 this.mnuFile,
+              																		 this.mnuOptions});
 			// 
-			// menuItem3
+			// mnuFile
 			// 
-			this.menuItem3.Index = 0;
-			this.menuItem3.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.mnuFile.Index = 0;
+			this.mnuFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.mnuOpen,
 																					  this.mnuSave,
-																					  this.menuItem2});
-			this.menuItem3.Text = "File";
+																					  this.mnuQuit});
+			this.mnuFile.Text = "File";
 			// 
 			// mnuOpen
 			// 
@@ -139,19 +139,19 @@ namespace RayTracer
 			this.mnuSave.Text = "Save";
 			this.mnuSave.Click += new System.EventHandler(this.mnuSave_Click);
 			// 
-			// menuItem2
+			// mnuQuit
 			// 
-			this.menuItem2.Index = 2;
-			this.menuItem2.Text = "Quit";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+			this.mnuQuit.Index = 2;
+			this.mnuQuit.Text = "Quit";
+			this.mnuQuit.Click += new System.EventHandler(this.mnuQuit_Click);
 			// 
-			// menuItem1
+			// mnuOptions
 			// 
-			this.menuItem1.Index = 1;
-			this.menuItem1.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+			this.mnuOptions.Index = 1;
+			this.mnuOptions.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					  this.mnuRun,
 																					  this.mnuAliasing});
-			this.menuItem1.Text = "Options";
+			this.mnuOptions.Text = "Options";
 			// 
 			// mnuRun
 			// 
@@ -258,7 +258,7 @@ namespace RayTracer
 			drawControl.Refresh();
 		}
 
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void mnuQuit_Click(object sender, System.EventArgs e)
 		{
 			drawControl.Dispose();
 			Close();
