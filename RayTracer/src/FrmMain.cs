@@ -13,15 +13,7 @@ namespace RayTracer
 	public class FrmMain : System.Windows.Forms.Form
 	{
 		private const int MAX_DEPTH = 5;
-		private ProgressUpdateHandler mTraceUpdate;
-		public event ProgressUpdateHandler TraceUpdate {
-			// Synchronized on an instance accessor locks this form while the handler list is
-			// changed.
-			[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			add { this.mTraceUpdate = (this.mTraceUpdate + value); }
-			[System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-			remove { this.mTraceUpdate = (this.mTraceUpdate - value); }
-		}
+		public event ProgressUpdateHandler TraceUpdate;
 		private DrawControl drawControl;
 		private System.Windows.Forms.MainMenu mainMenu;
 		private System.Windows.Forms.MenuItem mnuQuit;
@@ -199,8 +191,8 @@ namespace RayTracer
 
 		public virtual void OnUpdate(UpdateEventArgs e)
 		{
-			if (this.mTraceUpdate != null)
-				this.mTraceUpdate(this, e);
+			if (TraceUpdate != null)
+				TraceUpdate(this, e);
 		}
 
 		//****************************************************
