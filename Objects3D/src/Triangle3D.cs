@@ -38,19 +38,19 @@ namespace Objects3D
 		public void CalcNormal()
 		{
 			mNormal = new Vector3D(0,0,0);
-			Vector3D tVNew = new Vector3D(mV3.X, mV3.Y, mV3.Z);
-			Vector3D tVOld = new Vector3D(mV1.X, mV1.Y, mV1.Z);
-			tVNew.Subtract(mV2.X, mV2.Y, mV2.Z);
-			tVOld.Subtract(mV2.X, mV2.Y, mV2.Z);
-			mNormal = Vector3D.CrossProduct(tVNew, tVOld);
+			Vector3D toV3 = new Vector3D(mV3.X, mV3.Y, mV3.Z);
+			Vector3D toV1 = new Vector3D(mV1.X, mV1.Y, mV1.Z);
+			toV3.Subtract(mV2.X, mV2.Y, mV2.Z);
+			toV1.Subtract(mV2.X, mV2.Y, mV2.Z);
+			mNormal = Vector3D.CrossProduct(toV3, toV1);
 		}
 
 		private float CalcD()
 		{
-			Vector3D judgeD = mNormal.Clone() as Vector3D;
-			judgeD.Multiply(-1);
-			Vector3D judge = new Vector3D(V2.X ,V2.Y ,V2.Z);
-			return judgeD.DotProduct(judge);
+			Vector3D negNormal = mNormal.Clone() as Vector3D;
+			negNormal.Multiply(-1);
+			Vector3D v2 = new Vector3D(V2.X ,V2.Y ,V2.Z);
+			return negNormal.DotProduct(v2);
 		}
 
 		public override Vertex3D Intersection(Ray r)
@@ -62,23 +62,23 @@ namespace Objects3D
 				return null;
 			else
 			{
-				Vector3D eeZ = r.Origin.ToVector();
+				Vector3D origin = r.Origin.ToVector();
 
-				float v = -((mNormal.Clone() as Vector3D).DotProduct(eeZ) + mD);
+				float v = -((mNormal.Clone() as Vector3D).DotProduct(origin) + mD);
 				float s = dotP;
-				float gaS = v / s;
-				if (gaS<= 0)
+				float t = v / s;
+				if (t<= 0)
 					return null;
 				else
 				{
-					float x = eeZ.X;
-					float y = eeZ.Y;
-					float z = eeZ.Z;
+					float x = origin.X;
+					float y = origin.Y;
+					float z = origin.Z;
 					float xPrime = r.Direction.X;
 					float yPrime = r.Direction.Y;
 					float zPrime = r.Direction.Z;
 
-					Vertex3D intersection = new Vertex3D(x + xPrime * gaS, y + yPrime * gaS, z + zPrime * gaS);
+					Vertex3D intersection = new Vertex3D(x + xPrime * t, y + yPrime * t, z + zPrime * t);
 					if (InsideTriangle(intersection, r.Origin))
 						return intersection;
 					else
