@@ -10,47 +10,45 @@ namespace Objects3D
 	{
 		public int Compare(object x, object y)
 		{
-			float smaller = 0.0f;
-			float larger = 0.0f;
+			float xKey = 0.0f;
+			float yKey = 0.0f;
 
 			// The key is centre Z plus radius for a sphere, float.MinValue for a plane, and the
 			// least vertex Z for anything else. A plane therefore always sorts last.
 			if (x is Sphere)
 			{
 				Sphere s = x as Sphere;
-				smaller = s.Center.Z + s.Radius;
+				xKey = s.Center.Z + s.Radius;
 			}
 			else if (x is Plane)
 			{
-				Plane p = x as Plane;
-				smaller = float.MinValue;
+				xKey = float.MinValue;
 			}
 			else
 			{
 				// Any type other than Sphere or Plane is treated as Triangle3D. Another type makes
 				// tr null and throws.
 				Triangle3D tr = x as Triangle3D;
-				smaller = Math.Min(tr.V1.Z, Math.Min(tr.V2.Z, tr.V3.Z));
+				xKey = Math.Min(tr.V1.Z, Math.Min(tr.V2.Z, tr.V3.Z));
 			}
 			if (y is Sphere)
 			{
 				Sphere s = y as Sphere;
-				larger = s.Center.Z + s.Radius;
+				yKey = s.Center.Z + s.Radius;
 			}
 			else if (y is Plane)
 			{
-				Plane p = y as Plane;
-				larger = float.MinValue;
+				yKey = float.MinValue;
 			}
 			else
 			{
 				Triangle3D tr = y as Triangle3D;
-				larger = Math.Min(tr.V1.Z, Math.Min(tr.V2.Z, tr.V3.Z));
+				yKey = Math.Min(tr.V1.Z, Math.Min(tr.V2.Z, tr.V3.Z));
 			}
 
-			if (smaller < larger)
+			if (xKey < yKey)
 				return 1;
-			else if (smaller > larger)
+			else if (xKey > yKey)
 				return - 1;
 			else
 				return 0;
