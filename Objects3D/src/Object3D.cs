@@ -154,16 +154,14 @@ namespace Objects3D
 		/// </summary>
 		protected Color Interpolate(float x, float y, float z)
 		{
-			Color col = mColor;
 			Vector3D vN = NormalAtPoint(x,y,z);
 
-			float r = (float) col.R * (float) Math.Abs(vN.X);
-			float g = (float) col.G * (float) Math.Abs(vN.Y);
-			float b = (float) col.B * (float) Math.Abs(vN.Z);
+			float r = mColor.R * Math.Abs(vN.X);
+			float g = mColor.G * Math.Abs(vN.Y);
+			float b = mColor.B * Math.Abs(vN.Z);
 			// Each |component| is at most 1 only when the normal is unit length, and FromArgb
 			// throws above 255.
-			col = Color.FromArgb((int)r, (int)g, (int)b);
-			return col;
+			return Color.FromArgb((int)r, (int)g, (int)b);
 		}
 	}
 }

@@ -61,8 +61,7 @@ namespace Objects3D
 		{
 			Vector3D negNormal = mNormal.Clone() as Vector3D;
 			negNormal.Multiply(-1);
-			Vector3D v2 = new Vector3D(V2.X ,V2.Y ,V2.Z);
-			return negNormal.DotProduct(v2);
+			return negNormal.DotProduct(V2.ToVector());
 		}
 
 		public override Vertex3D Intersection(Ray r)
@@ -77,24 +76,15 @@ namespace Objects3D
 			{
 				Vector3D origin = r.Origin.ToVector();
 
-				float v = -((mNormal.Clone() as Vector3D).DotProduct(origin) + mD);
-				float s = dotP;
+				float v = -(mNormal.DotProduct(origin) + mD);
 				// Ray distance t = -(N·O + D) / (N·d). A t of zero or below means the plane is at
 				// or behind the origin.
-				float t = v / s;
+				float t = v / dotP;
 				if (t<= 0)
 					return null;
 				else
 				{
-					float x = origin.X;
-					float y = origin.Y;
-					float z = origin.Z;
-					float xPrime = r.Direction.X;
-					float yPrime = r.Direction.Y;
-					float zPrime = r.Direction.Z;
-
-					Vertex3D intersection = new Vertex3D(x + xPrime * t, y + yPrime * t, z + zPrime * t);
-					return intersection;
+					return new Vertex3D(origin.X + r.Direction.X * t, origin.Y + r.Direction.Y * t, origin.Z + r.Direction.Z * t);
 				}
 			}
 		}
@@ -116,10 +106,10 @@ namespace Objects3D
 			{
 				// Banding along x only. Multiply stays in 0..1, so the 255 clamps below never take
 				// effect.
-				float multiply = (float) Math.Abs((float)Math.Sin(x));
-				float R = (float)col.R * multiply;
-				float G = (float)col.G * multiply;
-				float B = (float)col.B * multiply;
+				float multiply = Math.Abs((float)Math.Sin(x));
+				float R = col.R * multiply;
+				float G = col.G * multiply;
+				float B = col.B * multiply;
 				if (R > 255)
 					R = 255;
 				if (G > 255)

@@ -91,10 +91,10 @@ namespace Objects3D
 			{
 				// Radius/200 scales the brightness, so multiply can exceed 1 when the radius is
 				// over 200. The clamps then limit each channel to 255.
-				float multiply = (Radius/200) * (float) Math.Abs((float)Math.Sin(x*Radius));
-				float R = (float)col.R * multiply;
-				float G = (float)col.G * multiply;
-				float B = (float)col.B * multiply;
+				float multiply = (Radius/200) * Math.Abs((float)Math.Sin(x*Radius));
+				float R = col.R * multiply;
+				float G = col.G * multiply;
+				float B = col.B * multiply;
 				if (R > 255)
 					R = 255;
 				if (G > 255)
@@ -151,18 +151,15 @@ namespace Objects3D
 		{
 			Vector3D d = r.Direction;
 			Vertex3D origin = r.Origin;
-			Vertex3D interPt = new Vertex3D(origin.X + d.X * t, origin.Y + d.Y * t, origin.Z + d.Z * t);
-			return interPt;
+			return new Vertex3D(origin.X + d.X * t, origin.Y + d.Y * t, origin.Z + d.Z * t);
 		}
 
 		private float Quadratic(float A, float B, float C, int sign)
 		{
 
 			//Using quadratic formula
-			float s = (float) sign;
-
 			// The denominator is 2 rather than 2A, which is correct only while A is 1.
-			return (-B + s*((float)Math.Sqrt(B*B - 4.0f*A*C)))/2.0f;
+			return (-B + sign*((float)Math.Sqrt(B*B - 4.0f*A*C)))/2.0f;
 		
 		}
 

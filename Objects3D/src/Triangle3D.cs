@@ -49,8 +49,7 @@ namespace Objects3D
 		{
 			Vector3D negNormal = mNormal.Clone() as Vector3D;
 			negNormal.Multiply(-1);
-			Vector3D v2 = new Vector3D(V2.X ,V2.Y ,V2.Z);
-			return negNormal.DotProduct(v2);
+			return negNormal.DotProduct(V2.ToVector());
 		}
 
 		public override Vertex3D Intersection(Ray r)
@@ -64,21 +63,13 @@ namespace Objects3D
 			{
 				Vector3D origin = r.Origin.ToVector();
 
-				float v = -((mNormal.Clone() as Vector3D).DotProduct(origin) + mD);
-				float s = dotP;
-				float t = v / s;
+				float v = -(mNormal.DotProduct(origin) + mD);
+				float t = v / dotP;
 				if (t<= 0)
 					return null;
 				else
 				{
-					float x = origin.X;
-					float y = origin.Y;
-					float z = origin.Z;
-					float xPrime = r.Direction.X;
-					float yPrime = r.Direction.Y;
-					float zPrime = r.Direction.Z;
-
-					Vertex3D intersection = new Vertex3D(x + xPrime * t, y + yPrime * t, z + zPrime * t);
+					Vertex3D intersection = new Vertex3D(origin.X + r.Direction.X * t, origin.Y + r.Direction.Y * t, origin.Z + r.Direction.Z * t);
 					if (InsideTriangle(intersection, r.Origin))
 						return intersection;
 					else

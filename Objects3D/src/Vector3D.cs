@@ -85,9 +85,9 @@ namespace Objects3D
 		public Vector3D CrossProduct(Vector3D v)
 		{
 			// Gives a right-handed u × v. Example: (1,0,0) × (0,1,0) = (0,0,1).
-			float i = (float) Y * (float) v.Z - (float) Z * (float) v.Y;
-			float j = (float) Z * (float) v.X - (float) X * (float) v.Z;
-			float k = (float) X * (float) v.Y - (float) Y * (float) v.X;
+			float i = Y * v.Z - Z * v.Y;
+			float j = Z * v.X - X * v.Z;
+			float k = X * v.Y - Y * v.X;
 			return new Vector3D(i, j, k);
 		}
 		public static float DotProduct(Vector3D u, Vector3D v)
