@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Windows;
 using Objects3D;
 
 namespace RayTracer {

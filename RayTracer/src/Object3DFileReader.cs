@@ -1,7 +1,6 @@
 using Objects3D;
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 namespace RayTracer

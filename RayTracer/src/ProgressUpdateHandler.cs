@@ -1,7 +1,3 @@
-using Objects3D;
-using System.Windows.Forms;
-
-
 namespace RayTracer
 {
     /// <summary>
