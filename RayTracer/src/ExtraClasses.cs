@@ -92,12 +92,12 @@ namespace RayTracer {
             float kda = obj.SpecularCoeff;
             // The dot product is treated as the cosine, so v2 is normalized first and R keeps unit
             // length only when the normal is unit length.
-            float temp = eye2.DotProduct(R);
-            if (temp <= 0)
+            float cosTheta = eye2.DotProduct(R);
+            if (cosTheta <= 0)
                 return 0;
             // Raising to the tenth power narrows the highlight: cosine 0.9 gives about 0.35 before
             // scaling.
-            return SPEC * kda * (float)Math.Pow(temp, 10);
+            return SPEC * kda * (float)Math.Pow(cosTheta, 10);
         }
     }
 

@@ -170,7 +170,7 @@ namespace RayTracer
             float ka = Convert.ToSingle(data[8]);
             float kd = Convert.ToSingle(data[9]);
             float ks = Convert.ToSingle(data[10]);
-            float r1 = Convert.ToSingle(data[11]);
+            float refl = Convert.ToSingle(data[11]);
             float t = Convert.ToSingle(data[12]);
             bool interpolate = Convert.ToBoolean(data[13]);
             // Procedural is read from column 15 and BumpMap from column 14, so a sphere line lists
@@ -186,7 +186,7 @@ namespace RayTracer
                 AmbientCoeff = ka,
                 DiffuseCoeff = kd,
                 SpecularCoeff = ks,
-                Reflection = r1,
+                Reflection = refl,
                 Transmission = t,
                 InterpolateColor = interpolate,
                 Procedural = procedural,
@@ -217,7 +217,7 @@ namespace RayTracer
             float ka = Convert.ToSingle(data[13]);
             float kd = Convert.ToSingle(data[14]);
             float ks = Convert.ToSingle(data[15]);
-            float r1 = Convert.ToSingle(data[16]);
+            float refl = Convert.ToSingle(data[16]);
             float t = Convert.ToSingle(data[17]);
             bool interpolate = Convert.ToBoolean(data[18]);
             bool bumpMap = Convert.ToBoolean(data[19]);
@@ -230,7 +230,7 @@ namespace RayTracer
                 AmbientCoeff = ka,
                 DiffuseCoeff = kd,
                 SpecularCoeff = ks,
-                Reflection = r1,
+                Reflection = refl,
                 Transmission = t,
                 InterpolateColor = interpolate,
                 BumpMap = bumpMap,
