@@ -810,11 +810,10 @@ namespace RayTracer
 			cosTheta *= 2;
 			n.Multiply(cosTheta);
 						
-			Vector3D ret = hit;
-			ret.Subtract(n);
-			ret.Normalize();
+			hit.Subtract(n);
+			hit.Normalize();
 									
-			return ret;
+			return hit;
 		}
 
 		/// <summary>
@@ -856,13 +855,10 @@ namespace RayTracer
 			// non-dispersive materials
 			Vector3D A = hit.Clone() as Vector3D;
 			A.Multiply(rat);
-			// B aliases n, so the next line scales B as well.
-			Vector3D B = n;
 			n.Multiply(rat * cosTheta - (float)Math.Sqrt(rad));
 
-			Vector3D ret = A;
-			ret.Add(B);
-			return ret;
+			A.Add(n);
+			return A;
 		}
 		/// <summary>
 		/// Returns an average in the color set
