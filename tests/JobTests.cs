@@ -16,7 +16,7 @@ namespace RayTracer.Tests
 	/// </summary>
 	public class JobTests : IDisposable
 	{
-		// The scene of issue 3: a red sphere, a green triangle and a blue background plane.
+		// The README's example: a red sphere, a green triangle and a blue background plane.
 		private const string Scene =
 			"//\ta scene for the tests\n\n" +
 			"ray\t0\t0\t500\n" +
