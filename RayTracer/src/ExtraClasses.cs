@@ -39,14 +39,14 @@ namespace RayTracer {
         }
 
         public Vector3D FindReflectionRay(Vertex3D hitPoint, Vector3D iV, Vector3D normal) {
-            Vector3D nX = normal.Clone() as Vector3D;
+            Vector3D n = normal.Clone() as Vector3D;
             // Reflection is iV - 2(N·iV)N; with iV (0,-1,0) and N (0,1,0) this gives (0,1,0).
-            float len = nX.DotProduct(iV);
-            len *= 2;
-            nX.Multiply(len);
+            float cosTheta = n.DotProduct(iV);
+            cosTheta *= 2;
+            n.Multiply(cosTheta);
             // The incoming direction iV is changed in place and returned, so the caller's vector
             // becomes the reflected ray.
-            iV.Subtract(nX);
+            iV.Subtract(n);
             return iV;
         }
 
